@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+[CreateAssetMenu(fileName = "NewSpeakerIconDatabase", menuName = "SpeakerIconDatabase")]
+public class SpeakerIconDatabase : ScriptableObject {
+    /// <summary>
+    /// iconID values must be unique; building GameManager's dictionary throws on duplicates.
+    /// </summary>
+    public List<SpeakerIconSet> database;
+}
