@@ -7,6 +7,12 @@ public class DialogueBubble : MonoBehaviour
     private Text text;
     private Animator animator;
 
+    private void Awake()
+    {
+        text = GetComponent<Text>();
+        animator = GetComponent<Animator>();
+    }
+
     public void init(string text, float lifetime)
     {
         this.text.text = text;

@@ -61,6 +61,12 @@ public class GameManager : MonoBehaviour {
             startNewSave();
         }
 
+        createDialogueRunner();
+
+		SceneManager.LoadScene(currentSaveData.lastSceneName);
+    }
+
+    void createDialogueRunner() {
         // The runner is created once and kept across scenes. Saved variables are pushed into it
         // only at creation, so later loads leave live dialogue state alone.
         if (!dialogueRunner) {
@@ -68,16 +74,15 @@ public class GameManager : MonoBehaviour {
 			loadDialogueRunnerVariables();
 			DontDestroyOnLoad(dialogueRunner);
         }
-
-		SceneManager.LoadScene(currentSaveData.lastSceneName);
     }
 
     void onSceneLoaded(Scene scene, LoadSceneMode mode) {
 		// Any scene other than the main menu is treated as a playable level.
 		switch (scene.name) {
 			case "MainMenu":
+				// The first one found, which MainMenuManager took, stays; a newer one goes.
 				GameObject[] gameControllers = GameObject.FindGameObjectsWithTag("GameController");
-				if (gameControllers.Length > 1) {
+				if (gameControllers.Length > 1 && gameControllers[0] != gameObject) {
 					Destroy(gameObject);
 				}
 				break;
@@ -85,6 +90,10 @@ public class GameManager : MonoBehaviour {
 				initLevelCore();
 				break;
 		}
+	}
+
+	void OnDestroy() {
+		SceneManager.sceneLoaded -= onSceneLoaded;
 	}
 
 	public void startDialogue(DialogueNPC npc) {
@@ -177,8 +186,12 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void saveCurrentSaveData() {
-		// Dialogue variables are copied into the save first so the JSON includes them.
+		// Dialogue variables, and the player's place, are copied into the save first so the JSON
+		// includes them.
 		saveDialogueVariables();
+		if (playerInstance) {
+			currentSaveData.lastPosition = playerInstance.transform.position;
+		}
 		
 		string json = JsonUtility.ToJson(currentSaveData);
 		using (StreamWriter writer = new StreamWriter(dataPath)) {
@@ -339,6 +352,7 @@ public class GameManager : MonoBehaviour {
 		// spot.
 		if (debugMode && currentSaveData == null) {
 			startNewSave();
+			createDialogueRunner();
 		}
 
 		if (playerInstance == null) {

@@ -100,3 +100,8 @@ public class MainMenuManager : MonoBehaviour {
     }
   }
 }
+
+public enum MainMenuUIState {
+  Intro,
+  Default
+}

@@ -58,7 +58,7 @@ public class PassiveDialogueModule : MonoBehaviour {
       spawnPos = (Vector2) transform.position;
     }
 
-    DialogueBubble spawnedDialogue = Instantiate(passiveDialoguePrefab).GetComponent<DialogueBubble>();
+    DialogueBubble spawnedDialogue = Instantiate(passiveDialoguePrefab, spawnPos, Quaternion.identity).GetComponent<DialogueBubble>();
     spawnedDialogue.init(dialogueCycle[dialogueIndex], dialogueLifetime);
   }
 }

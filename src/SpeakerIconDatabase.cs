@@ -9,3 +9,8 @@ public class SpeakerIconDatabase : ScriptableObject {
     /// </summary>
     public List<SpeakerIconSet> database;
 }
+
+[System.Serializable]
+public class SpeakerIconSet {
+    public string iconID;
+}
