@@ -158,14 +158,13 @@ namespace UnityEngine {
         public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.mouseDown; }
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor {
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode mode) { Engine.print($"[cursor] {texture?.name}"); }
     }
 
     public static class Debug {
-        public static void Log(object message) { Engine.print($"[log] {message}"); }
         public static void LogWarning(object message) { Engine.print($"[warning] {message}"); }
     }
 
@@ -578,7 +577,7 @@ namespace UnityEngine.SceneManagement {
     public struct Scene {
         public string name;
     }
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
     public static class SceneManager {
         public static Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return new Scene { name = Engine.sceneName }; }
