@@ -2,6 +2,7 @@
 // prefabs the scripts name, and the three scenes, placed here in code. No game logic lives here.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Yarn.Unity;
@@ -18,16 +19,15 @@ public static class Scenes {
     public static void build(string storyText, string debugLevel) {
         story = new TextAsset(storyText);
         buildAssets();
-        Engine.addScene("MainMenu", mainMenu);
-        Engine.addScene("Plaza", plaza);
-        Engine.addScene("Archive", archive);
+        var scenes = new Dictionary<string, Action> { { "MainMenu", mainMenu }, { "Plaza", plaza }, { "Archive", archive } };
+        foreach (var scene in scenes) {
+            Engine.addScene(scene.Key, scene.Value);
+        }
         if (debugLevel != null) {
             // A designer trying a level: the GameManager is placed in it, for this first load only.
-            Action level = () => { gameManager(true); };
-            level += debugLevel == "Plaza" ? plaza : archive;
-            Engine.addScene(debugLevel, level);
+            Engine.addScene(debugLevel, () => { gameManager(true); scenes[debugLevel](); });
             UnityEngine.SceneManagement.SceneManager.LoadScene(debugLevel);
-            Engine.addScene(debugLevel, debugLevel == "Plaza" ? plaza : archive);
+            Engine.addScene(debugLevel, scenes[debugLevel]);
         } else {
             UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
         }
@@ -98,10 +98,7 @@ public static class Scenes {
         var go = obj(name);
         body(go);
         var movement = add<HumanoidMovementController>(go);
-        T script = add<T>(go, ("conversationNode", node), ("scriptToLoad", story), ("movementController", movement), ("talkRange", 2f));
-        foreach (var (field, value) in fields) {
-            Engine.set(script, field, value);
-        }
+        add<T>(go, new (string, object)[] { ("conversationNode", node), ("scriptToLoad", story), ("movementController", movement), ("talkRange", 2f) }.Concat(fields).ToArray());
         return go;
     }
 
