@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program {
     public static void Main(string[] args) {
         int debug = Array.IndexOf(args, "--debug");
-        string story = args.Where((arg, i) => arg != "--debug" && i != debug + 1).FirstOrDefault();
+        string story = args.Where((arg, i) => arg != "--debug" && (debug < 0 || i != debug + 1)).FirstOrDefault();
         start(File.ReadAllText(story ?? Path.Combine(AppContext.BaseDirectory, "Story.yarn")), debug >= 0 ? args[debug + 1] : null);
         string line;
         while (!Engine.quitting && (line = Console.ReadLine()) != null) {
