@@ -24,12 +24,13 @@ public class AmbienceModule : MonoBehaviour {
 	public void playMusicInstant(string musicName) {
 		StopCoroutine("playFadeOut");
 		audioSource.Stop();
+		audioSource.volume = 1.0f;
 		audioSource.clip = musicDict[musicName];
 		audioSource.Play();
 	}
 
 	public void fadeOutMusic(float time) {
-		StartCoroutine(playFadeOut(time));
+		StartCoroutine("playFadeOut", time);
 	}
 
 	IEnumerator playFadeOut(float time) {

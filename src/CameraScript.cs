@@ -39,9 +39,9 @@ public class CameraScript : MonoBehaviour {
     void clampCameraPosition() {
         if (currentBounds != null) {
             // Clamp position using camera size and screen aspect ratio
-            float trueSize = cameraInstance.orthographicSize;
-            // The horizontal extent scales with screen aspect. orthographicSize 5 on a 16:9 screen
-            // gives 5*16/9 ≈ 8.9.
+            float trueSize = cameraInstance.orthographicSize * 2f;
+            // orthographicSize is half the view's height; the width scales with screen aspect.
+            // orthographicSize 5 on a 16:9 screen gives a view 10 high and 10*16/9 ≈ 17.8 wide.
             float aspectSize = trueSize * Screen.width / Screen.height;
             
             // Only one side per axis is corrected. A level narrower than the view ends up pinned

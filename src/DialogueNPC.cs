@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -79,21 +80,21 @@ public class DialogueNPC : InteractableObject {
   public void setFollowDistance(string dist) {
     if (movementController) {
       // Yarn passes the value as text. A non-numeric string makes float.Parse throw.
-      movementController.setStoppingDist(float.Parse(dist));
+      movementController.setStoppingDist(float.Parse(dist, CultureInfo.InvariantCulture));
     }
   }
 
   [YarnCommand("setSlowingDistance")]
   public void setSlowingDistance(string dist) {
     if (movementController) {
-      movementController.setSlowingDist(float.Parse(dist));
+      movementController.setSlowingDist(float.Parse(dist, CultureInfo.InvariantCulture));
     }
   }
 
   [YarnCommand("setFollowSpeed")]
   public void setFollowSpeed(string speed) {
     if (movementController) {
-      movementController.setBaseMovementSpeed(float.Parse(speed));
+      movementController.setBaseMovementSpeed(float.Parse(speed, CultureInfo.InvariantCulture));
     }
   }
 
@@ -111,7 +112,7 @@ public class DialogueNPC : InteractableObject {
   [YarnCommand("despawn")]
   public void despawn(string delay) {
     setInteractable(false);
-    StartCoroutine(despawnRoutine(float.Parse(delay)));
+    StartCoroutine(despawnRoutine(float.Parse(delay, CultureInfo.InvariantCulture)));
   }
 
   [YarnCommand("setInteractable")]

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 using UnityEngine;
@@ -262,22 +263,22 @@ public class GameManager : MonoBehaviour {
 	public void setNPCNextPosition(string npcID, string posX, string posY) {
 		NPCData npc = currentSaveData.npcData.Where(data => data.npcResourceID == npcID).FirstOrDefault();
 		if (npc != null) {
-			// float.Parse uses the current culture and throws on text that is not a number.
-			npc.lastPosition = new Vector2(float.Parse(posX), float.Parse(posY));
+			// The dot is the decimal point whatever the system culture; text that is not a number throws.
+			npc.lastPosition = new Vector2(float.Parse(posX, CultureInfo.InvariantCulture), float.Parse(posY, CultureInfo.InvariantCulture));
 		}
 	}
 
 	[YarnCommand("spawnNPC")]
 	public void spawnNPC(string npcID, string posX, string posY) {
 		GameObject npcResource = Resources.Load<GameObject>(npcID);
-		GameObject newSpawnedNPC = Instantiate(npcResource, new Vector2(float.Parse(posX), float.Parse(posY)), Quaternion.identity);
+		GameObject newSpawnedNPC = Instantiate(npcResource, new Vector2(float.Parse(posX, CultureInfo.InvariantCulture), float.Parse(posY, CultureInfo.InvariantCulture)), Quaternion.identity);
 		newSpawnedNPC.name = npcID;
 	}
 
 	[YarnCommand("loadScene")]
 	public void transitionToScene(string sceneName, string posX, string posY) {
 		// Uses the same two-second transition as triggers, with no end sound.
-		onTransitionTriggered(sceneName, new Vector2(float.Parse(posX), float.Parse(posY)));
+		onTransitionTriggered(sceneName, new Vector2(float.Parse(posX, CultureInfo.InvariantCulture), float.Parse(posY, CultureInfo.InvariantCulture)));
 	}
 
 	[YarnCommand("addToAlignment")]

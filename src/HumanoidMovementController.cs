@@ -66,6 +66,9 @@ public class HumanoidMovementController : MonoBehaviour {
 		float xDist = Mathf.Abs(movementTarget.position.x - rigidBody.position.x);
 
 		if (xDist <= currentStoppingDist) {
+			// Reached a step later, once StartCoroutine has returned the handle for the base to clear.
+			currentMovementMultiplier = 0.0f;
+			yield return new WaitForFixedUpdate();
 			onReachedMovementTarget();
 			yield break;
 		}
@@ -151,13 +154,12 @@ public class HumanoidMovementController : MonoBehaviour {
 		if (currentMovementRoutine != null) {
 			StopCoroutine(currentMovementRoutine);
 			currentMovementRoutine = null;
+			rigidBody.velocity = Vector2.zero;
 		}
 	}
 
 	public void setCanMove(bool setting) {
-		if (currentMovementRoutine != null) {
-			StopCoroutine(currentMovementRoutine);
-		}
+		stopCurrentMovementRoutine();
 		// Zeroing the multiplier lets the walk animation settle to idle.
 		canMove = setting;
 		currentMovementMultiplier = 0.0f;

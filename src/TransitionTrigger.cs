@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Yarn.Unity;
 
@@ -52,7 +53,7 @@ public class TransitionTrigger : MonoBehaviour
     public void setTransitionTriggerToScene(string scene, string posX, string posY)
     {
         nextSceneName = scene;
-        nextSpawnPosition = new Vector2(float.Parse(posX), float.Parse(posY));
+        nextSpawnPosition = new Vector2(float.Parse(posX, CultureInfo.InvariantCulture), float.Parse(posY, CultureInfo.InvariantCulture));
     }
 
 }

@@ -69,8 +69,14 @@ namespace UnityEngine {
     public class MonoBehaviour : Component {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { routine.done = true; }
+        public Coroutine StartCoroutine(string methodName, object value) {
+            Coroutine started = StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, new[] { value }));
+            started.methodName = methodName;
+            return started;
+        }
+        // As in the engine, a name stops only what was started by that name.
         public void StopCoroutine(string methodName) {
-            foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">"))) {
+            foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName)) {
                 c.done = true;
             }
         }
@@ -202,6 +208,7 @@ namespace UnityEngine {
     public class Coroutine {
         internal Component owner;
         internal IEnumerator routine;
+        internal string methodName;
         internal object current;
         internal int yieldFrame;
         internal float resumeAt;

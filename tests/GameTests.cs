@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,8 +14,9 @@ using Yarn.Unity;
 /// <summary>
 /// Plays the example's scenes with the commands a player types, and reads what is printed and saved.
 /// </summary>
-public class GameTests {
+public class GameTests : IDisposable {
     readonly StringWriter output = new StringWriter();
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
     readonly string dataDir = Path.Combine(Path.GetTempPath(), "story-tests", Guid.NewGuid().ToString("N"));
 
     void start(string debugLevel = null) {
@@ -30,6 +32,8 @@ public class GameTests {
         }
         return lines(output.ToString().Substring(from));
     }
+
+    public void Dispose() { CultureInfo.CurrentCulture = culture; }
 
     static string[] lines(string text) { return text.Split(Environment.NewLine); }
     static bool shows(string[] printed, string part) { return printed.Any(line => line.Contains(part)); }
@@ -60,6 +64,13 @@ public class GameTests {
         Assert.Contains("[anim] IntroLogos: Default", end);
         Assert.Contains("[audio] Ambience: play MainMenu", end);
         Assert.False(shows(play("next", "wait 4"), "IntroLogos"));
+        // New music cuts a fade short and plays at full volume.
+        AmbienceModule ambience = GameObject.Find("Ambience").GetComponent<AmbienceModule>();
+        ambience.fadeOutMusic(2);
+        play("wait 1");
+        ambience.playMusicInstant("MainMenu");
+        Assert.False(shows(play("wait 2"), "Ambience: stop"));
+        Assert.Equal(1, ambience.GetComponent<AudioSource>().volume);
     }
 
     [Fact]
@@ -126,6 +137,7 @@ public class GameTests {
         Assert.InRange(body.velocity.x, -2, -0.1f);
         play("wait 3");
         Assert.InRange(x("Player"), -3, -2.5f);
+        Assert.Equal(0, body.velocity.x);
         float moved = Camera.main.transform.position.x - camera;
         Assert.InRange(moved, x("Player") - 0.1f, -2);
         Assert.Equal(hills + moved * 0.5f, x("Hills"), 2);
@@ -144,20 +156,23 @@ public class GameTests {
         Assert.Contains("[text] DialogueText: ", play("next"));
         play("click -3", "wait 3");
         Assert.InRange(x("Player"), -3, -2.5f);
+        // Talked to again up close, the guide follows from where he stands.
+        play("click Guide", "wait 1", "next", "next", "click 4", "wait 4");
+        Assert.InRange(x("Player") - x("Guide"), 1.2f, 2);
     }
 
     [Fact]
     public void walkingIntoATriggerRunsItsNode() {
         newGame();
         Assert.Contains("[text] DialogueText: Narrator: The plaza hums with morning trade.", play("click 9", "wait 4"));
-        Assert.InRange(x("Player"), 6, 6.5f);
+        Assert.InRange(x("Player"), 6, 6.1f);
         string[] bell = play("next", "next", "click -12", "wait 6");
         Assert.Contains("[anim] Bell: Ring", bell);
         Assert.False(shows(bell, "The bell rings"));
         Assert.True(runner.variableStorage.GetValue("$bellRung").AsBool);
         Assert.InRange(x("Player"), -9, -8);
-        // The camera stops at the level's left bound: xMin plus half its view.
-        Assert.Equal(-12 + 5f * 1920 / 1080 / 2, Camera.main.transform.position.x, 3);
+        // The camera stops at the level's left bound: xMin plus half its view, orthographicSize 5 by the aspect.
+        Assert.Equal(-12 + 5f * 1920 / 1080, Camera.main.transform.position.x, 3);
     }
 
     [Fact]
@@ -184,6 +199,8 @@ public class GameTests {
 
     [Fact]
     public void theGuidesCommandsMoveAndChangeHim() {
+        // The story's decimals have a dot, also where the system writes a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         newGame();
         Assert.Contains("[anim] Guide: Wave", play("click Guide", "wait 2", "next"));
         Assert.Equal(new[] { "GaiusFile_Full" }, gameManager.getPlayerAccessibleDocuments());
@@ -200,7 +217,7 @@ public class GameTests {
         play("click 30", "wait 1");
         Assert.Equal(guide, x("Guide"));
         play("wait 3");
-        Assert.Equal(-5, x("Player"));
+        Assert.Equal(-5.5f, x("Player"));
         Assert.Equal(12, x("Guide"));
     }
 
