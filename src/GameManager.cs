@@ -166,10 +166,8 @@ public class GameManager : MonoBehaviour {
 
 	void loadSaveData() {
 		if (File.Exists(dataPath)) {
-			using(StreamReader reader = new StreamReader(dataPath)) {
-				string json = File.ReadAllText(dataPath);
-				currentSaveData = JsonUtility.FromJson<SaveData>(json);
-			}
+			string json = File.ReadAllText(dataPath);
+			currentSaveData = JsonUtility.FromJson<SaveData>(json);
 		}
 	}
 
@@ -295,7 +293,7 @@ public class GameManager : MonoBehaviour {
 	public void endGame() {
 		// Continuing that example, 1 / 3 gives about 0.33, which is matched against the database
 		// ranges.
-		float averageAlignment = (float)currentSaveData.currentAlignment / (float)currentSaveData.totalDecisions;
+		float averageAlignment = (float)currentSaveData.currentAlignment / currentSaveData.totalDecisions;
 		AlignmentRange aR = alignmentDatabase.getAlignmentRange(averageAlignment);
 
 		playerInstance.endGame(aR.alignmentTitle, aR.alignmentBadge);
