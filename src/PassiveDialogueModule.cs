@@ -50,12 +50,12 @@ public class PassiveDialogueModule : MonoBehaviour {
   }
 
   void spawnDialogue(int dialogueIndex) {
-    Vector2 spawnPos = Vector2.zero;
+    Vector2 spawnPos;
     if (dialogueSpawnPosition) {
-      spawnPos = (Vector2) dialogueSpawnPosition.position;
+      spawnPos = dialogueSpawnPosition.position;
     }
     else {
-      spawnPos = (Vector2) transform.position;
+      spawnPos = transform.position;
     }
 
     DialogueBubble spawnedDialogue = Instantiate(passiveDialoguePrefab, spawnPos, Quaternion.identity).GetComponent<DialogueBubble>();
