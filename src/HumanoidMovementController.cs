@@ -114,10 +114,7 @@ public class HumanoidMovementController : MonoBehaviour {
 	/// never starts a new routine.
 	/// </summary>
 	protected virtual void onReachedMovementTarget() {
-		if (currentMovementRoutine != null) {
-			stopCurrentMovementRoutine();
-			currentMovementRoutine = null;
-		}
+		stopCurrentMovementRoutine();
 	}
 
 	protected virtual void setSpriteDirection(float movementDelta) {
