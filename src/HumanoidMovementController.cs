@@ -80,7 +80,7 @@ public class HumanoidMovementController : MonoBehaviour {
 		// speed and slows over 0.75 seconds, and one 5 away runs at full speed until 2.5 away.
 		if (xDist <= movementSlowingDist + currentStoppingDist) {	//start slowing down immediately if target is within the slowing distance
 			currentMovementMultiplier = 0.5f;		//when lerps are called, the start value isn't the current value, so we have to call one to change the acceleration
-			slowingDuration = (xDist / movementSlowingDist) * movementSlowingDuration;	//decrease time in proportion to the distance to travel - allows smooth trasition between acceleration and deceleration
+			slowingDuration = (xDist / movementSlowingDist) * movementSlowingDuration;	//decrease time in proportion to the distance to travel - allows smooth transition between acceleration and deceleration
 		} else {
 			while (xDist > movementSlowingDist + currentStoppingDist) {		//default case
 				currentMovementMultiplier = 1.0f;

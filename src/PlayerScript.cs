@@ -20,7 +20,7 @@ public class PlayerScript : HumanoidMovementController
     {
         base.Awake();
 
-        DontDestroyOnLoad(gameObject); //player will stay accross scenes
+        DontDestroyOnLoad(gameObject); //player will stay across scenes
 
         //instantiate camera, player UI, and set references to them
         playerCamera = Instantiate(playerCameraPrefab, Vector3.zero, Quaternion.identity).GetComponent<Camera>();
@@ -93,8 +93,8 @@ public class PlayerScript : HumanoidMovementController
         base.setMovementTarget(currentPointerClick);
     }
 
-    //covers the case where the IHMC passes in a Transform target instead of a Vector3
-    //The bool flag isNPC defaults to false, and is used to set the isTargetDialoge bool when called by DialogueNPC
+    //covers the case where a caller passes in a Transform target instead of a Vector3
+    //The bool flag isNPC defaults to false, and is used to set the isTargetDialogue bool when called by DialogueNPC
     public void setMovementTarget(Transform movementTarget, bool isNPC = false) 
     {
         if (!canControl)
